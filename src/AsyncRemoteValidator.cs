@@ -1,5 +1,6 @@
 using FluentValidation;
 using FluentValidation.Validators;
+using System.Linq.Expressions;
 
 namespace Quasar.Common.Validation;
 
@@ -16,6 +17,14 @@ public class AsyncRemoteValidator<T, TProp> : AsyncPropertyValidator<T, TProp>, 
     public string AdditionalFields { get; set; }
 
     private Func<T, CancellationToken, Task<bool>> _check;
+
+    public AsyncRemoteValidator(string url, string method, Expression<Func<T, object>> additionalFields, Func<T, CancellationToken, Task<bool>> check)
+    {
+        Url = url;
+        Method = method;
+        AdditionalFields = additionalFields.GetPropertyNames();
+        _check = check;
+    }
 
     public override string Name => "AsyncRemoteValidator";
 

@@ -14,6 +14,13 @@ public class AsyncScriptValidator<T, TProp> : AsyncPropertyValidator<T, TProp>, 
 
     private Func<T, CancellationToken, Task<bool>> _check;
 
+    public AsyncScriptValidator(string method, string messageMethod, Func<T, CancellationToken, Task<bool>> check)
+    {
+        Method = method;
+        MessageMethod = messageMethod;
+        _check = check;
+    }
+
     public override string Name => "AsyncScriptValidator";
 
     public override async Task<bool> IsValidAsync(ValidationContext<T> context, TProp value, CancellationToken cancellation)

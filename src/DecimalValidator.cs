@@ -13,6 +13,12 @@ public class DecimalValidator<T, TProp> : PropertyValidator<T, TProp>, IDecimalV
 
     public bool AllowNegative { get; set; }
 
+    public DecimalValidator(int decimals, bool allowNegative)
+    {
+        Decimals = decimals;
+        AllowNegative = allowNegative;
+    }
+
     public override string Name => "DecimalValidator";
 
     public override bool IsValid(ValidationContext<T> context, TProp value)
@@ -24,7 +30,7 @@ public class DecimalValidator<T, TProp> : PropertyValidator<T, TProp>, IDecimalV
             return true;
         }
 
-        var numberStyle = NumberStyles.AllowDecimalPoint;
+        var numberStyle = NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign;
         // Cloned because the format is changed below, and the culture's own instance must stay
         // untouched.
         var numberFormat = CultureInfo.CurrentUICulture.NumberFormat.Clone() as NumberFormatInfo
@@ -39,7 +45,7 @@ public class DecimalValidator<T, TProp> : PropertyValidator<T, TProp>, IDecimalV
         }
         else
         {
-            numberFormat.NegativeSign = "";
+            numberFormat.NegativeSign = "-";
         }
         numberFormat.PositiveSign = "";
 

@@ -1,5 +1,6 @@
 using FluentValidation;
 using FluentValidation.Validators;
+using System.Linq.Expressions;
 
 namespace Quasar.Common.Validation;
 
@@ -15,6 +16,14 @@ public class RemoteValidator<T, TProp> : PropertyValidator<T, TProp>, IRemoteVal
     public string AdditionalFields { get; set; }
 
     private Func<T, bool> _check;
+
+    public RemoteValidator(string url, string method, Expression<Func<T, object>> additionalFields, Func<T, bool> check)
+    {
+        Url = url;
+        Method = method;
+        AdditionalFields = additionalFields.GetPropertyNames();
+        _check = check;
+    }
 
     public override string Name => "RemoteValidator";
 

@@ -14,6 +14,12 @@ public class RequiredIfValidator<T, TProp> : PropertyValidator<T, TProp>, IRequi
 
     public object DependentValue { get; set; }
 
+    public RequiredIfValidator(string dependentProperty, object dependentValue)
+    {
+        DependentProperty = dependentProperty;
+        DependentValue = dependentValue;
+    }
+
     public override string Name => "RequiredIfValidator";
 
     public override bool IsValid(ValidationContext<T> context, TProp value)

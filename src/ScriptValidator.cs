@@ -14,6 +14,13 @@ public class ScriptValidator<T, TProp> : PropertyValidator<T, TProp>, IScriptVal
 
     private Func<T, bool> _check;
 
+    public ScriptValidator(string method, string messageMethod, Func<T, bool> check)
+    {
+        Method = method;
+        MessageMethod = messageMethod;
+        _check = check;
+    }
+
     public override string Name => "ScriptValidator";
 
     public override bool IsValid(ValidationContext<T> context, TProp value)
