@@ -1,4 +1,3 @@
-using System.Globalization;
 using FluentValidation;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc.ModelBinding;
@@ -45,18 +44,12 @@ public class AdapterTests
     [MemberData(nameof(Rules))]
     public void Adapter_EmitsItsAttributes(IValidator<Model> validator, string property, string expected)
     {
-        var previous = CultureInfo.CurrentUICulture;
-        CultureInfo.CurrentUICulture = new CultureInfo("de-DE");
-        try
+        UiCulture.Run("de-DE", () =>
         {
             var attributes = Render(validator, property);
 
             Assert.Equal(expected, string.Join(",", attributes.OrderBy(a => a.Key).Select(a => a.Key + "=" + a.Value)));
-        }
-        finally
-        {
-            CultureInfo.CurrentUICulture = previous;
-        }
+        });
     }
 
     /// <summary>

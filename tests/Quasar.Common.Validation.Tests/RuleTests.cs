@@ -1,4 +1,3 @@
-using System.Globalization;
 using FluentValidation;
 
 namespace Quasar.Common.Validation.Tests;
@@ -15,16 +14,8 @@ public class RuleTests
     public void Decimal_ParsesInTheUiCulture(string culture, bool allowNegative, string amount, bool valid)
     {
         var validator = new InlineValidator<Model> { v => v.RuleFor(x => x.Address).Decimal(2, allowNegative) };
-        var previous = CultureInfo.CurrentUICulture;
-        CultureInfo.CurrentUICulture = new CultureInfo(culture);
-        try
-        {
-            Assert.Equal(valid, validator.Validate(new Model { Address = amount }).IsValid);
-        }
-        finally
-        {
-            CultureInfo.CurrentUICulture = previous;
-        }
+
+        UiCulture.Run(culture, () => Assert.Equal(valid, validator.Validate(new Model { Address = amount }).IsValid));
     }
 
     [Fact]
