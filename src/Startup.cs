@@ -63,22 +63,22 @@ public static class Startup
         // https://docs.fluentvalidation.net/en/latest/aspnet.html
         // https://docs.fluentvalidation.net/en/latest/aspnet.html#manually-executing-validation-and-returning-results-to-the-pipeline
         if (settings.AutoValidation && !settings.AsyncValidation)
-#pragma warning disable CS0618 // source of QCLEGACY001
+#pragma warning disable QCLEGACY001
             services.AddFluentValidationAutoValidation();
-#pragma warning restore CS0618
+#pragma warning restore QCLEGACY001
 
         // Async mode replaces the library's synchronous auto-validation with the filter; only one
         // of the two is ever added.
         if (settings.AutoValidation && settings.AsyncValidation)
-#pragma warning disable CS0618 // source of QCLEGACY001
+#pragma warning disable QCLEGACY001
             services.AddMvc(o =>
             {
                 o.Filters.Add<AsyncAutoValidation>(AsyncAutoValidation.OrderLowerThanModelStateInvalidFilter);
             });
-#pragma warning restore CS0618
+#pragma warning restore QCLEGACY001
 
         // https://docs.fluentvalidation.net/en/latest/aspnet.html#clientside-adapters
-#pragma warning disable CS0618 // source of QCLEGACY001
+#pragma warning disable QCLEGACY001
         services.AddFluentValidationClientsideAdapters(o =>
         {
             // Adapters are keyed by interface, so the sync and async variants share one browser
@@ -88,7 +88,7 @@ public static class Startup
             o.Add(typeof(IRequiredIfValidator), (_, rule, component) => new RequiredIfClientValidator(rule, component));
             o.Add(typeof(IScriptValidator), (_, rule, component) => new ScriptClientValidator(rule, component));
         });
-#pragma warning restore CS0618
+#pragma warning restore QCLEGACY001
 
         // A null types array registers no validators.
         if (types != null)
