@@ -28,21 +28,21 @@ public sealed class AsyncAutoValidation : IAsyncActionFilter
 
     public async Task OnActionExecutionAsync(ActionExecutingContext context, ActionExecutionDelegate next)
     {
-        foreach (var p in context.ActionDescriptor.Parameters)
+        foreach (var parameter in context.ActionDescriptor.Parameters)
         {
             // Validates complex parameters with no binding info, every body parameter, and
             // class-typed query parameters. Simple route or query values are skipped.
-            if (p.BindingInfo == null && p.ParameterType.IsClass ||
-                p.BindingInfo != null && (p.BindingInfo.BindingSource == BindingSource.Body ||
-                                          p.BindingInfo.BindingSource == BindingSource.Query &&
-                                          p.ParameterType.IsClass))
+            if (parameter.BindingInfo == null && parameter.ParameterType.IsClass ||
+                parameter.BindingInfo != null && (parameter.BindingInfo.BindingSource == BindingSource.Body ||
+                                                  parameter.BindingInfo.BindingSource == BindingSource.Query &&
+                                                  parameter.ParameterType.IsClass))
             {
-                var validator = _serviceProvider.GetService(typeof(IValidator<>).MakeGenericType(p.ParameterType)) as IValidator;
+                var validator = _serviceProvider.GetService(typeof(IValidator<>).MakeGenericType(parameter.ParameterType)) as IValidator;
                 if (validator != null)
                 {
                     // An unbound parameter has no argument, so it is skipped rather than validated
                     // as null.
-                    context.ActionArguments.TryGetValue(p.Name, out var request);
+                    context.ActionArguments.TryGetValue(parameter.Name, out var request);
                     if (request != null)
                     {
                         var result = await validator.ValidateAsync(new ValidationContext<object>(request), context.HttpContext.RequestAborted);

@@ -27,8 +27,8 @@ public class RequiredIfValidator<T, TProp> : PropertyValidator<T, TProp>, IRequi
         // A non-null value passes unless it is an empty collection.
         if (!value.IsNull())
         {
-            var isCountable = value as ICollection;
-            if (isCountable != null && isCountable.Count > 0)
+            var collection = value as ICollection;
+            if (collection != null && collection.Count > 0)
             {
                 return true;
             }

@@ -93,11 +93,11 @@ public static class Startup
         // A null types array registers no validators.
         if (types != null)
         {
-            foreach (var x in types)
+            foreach (var type in types)
             {
                 // Scans the whole assembly of each given type and registers its validators as
                 // scoped.
-                services.AddValidatorsFromAssemblyContaining(x, ServiceLifetime.Scoped);
+                services.AddValidatorsFromAssemblyContaining(type, ServiceLifetime.Scoped);
             }
         }
     }
